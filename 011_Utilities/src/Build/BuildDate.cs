@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Reflection;
+
+namespace Utilities.Build
+{
+    internal static class BuildDate
+    {
+        #region version
+
+        // returns the date in the form of y.MM.dd.HHmm (14.12.17.0055)
+        internal static string DateVersion
+        {
+            get { return LinkerTimestamp.ToString("y.MM.dd.HHmm"); }
+        }
+
+        private static DateTime LinkerTimestamp
+        {
+            get
+            {
+                string filePath = Assembly.GetCallingAssembly().Location;
+                const int c_PeHeaderOffset = 60;
+                const int c_LinkerTimestampOffset = 8;
+
+                byte[] b = new byte[2048];
+                Stream s = null;
+
+                try
+                {
+                    s = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                    s.Read(b, 0, 2048);
+                }
+                finally
+                {
+                    if (s != null)
+                    {
+                        s.Close();
+                    }
+                }
+
+                int i = BitConverter.ToInt32(b, c_PeHeaderOffset);
+                int SecondsSince1970 = BitConverter.ToInt32(b, i + c_LinkerTimestampOffset);
+                DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0);
+                dt = dt.AddSeconds(SecondsSince1970);
+                return dt;
+            }
+        }
+
+        #endregion
+    }
+}
