@@ -302,9 +302,8 @@ namespace Utilities.Courses
 
 		void PopulateQuestion(XmlWriter xw, string xmlFile, bool withAnswers)
 		{
-			// CodeBase is a URI; after GetDirectoryName, the remaining "file:\" prefix is removed
-			// to get a directory path.
-			string schemaFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", ""), "Question.xsd");
+			// Question.xsd lies beside this assembly.
+			string schemaFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Question.xsd");
 			ValidateXml xmlValidator = new ValidateXml();
 
 			// A failing file writes the schema path, the file path and the errors as text. It
@@ -340,7 +339,7 @@ namespace Utilities.Courses
 					// Types other than XYZ and TRUTH leave q null, so nothing is rendered.
 					switch (xmlQ.type)
 					{
-						case TypeType.XYZ:
+						case TypeType.Xyz:
 						{
 							q = new XyzQuestion(this.random, withAnswers);
 							// XYZ needs at least three true and three false statements, and TRUTH
@@ -359,7 +358,7 @@ namespace Utilities.Courses
 							}
 							break;
 						}
-						case TypeType.TRUTH:
+						case TypeType.Truth:
 						{
 							q = new TruthQuestion(this.random, withAnswers);
 							if (xmlQ.TrueAnswers.Length < 1)

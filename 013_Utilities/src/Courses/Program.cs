@@ -155,7 +155,7 @@ namespace Utilities.Courses
                                 skipProcessing = true;
                             }
                             break;
-                        case TypeType.XYZ:
+                        case TypeType.Xyz:
                             questionType = "XyzQuestion";
                             if (qDefn.TrueAnswers.Length < 3)
                             {
@@ -168,7 +168,7 @@ namespace Utilities.Courses
                                 skipProcessing = true;
                             }
                             break;
-                        case TypeType.WXYZ:
+                        case TypeType.WeakXyz:
                             questionType = "WeakXyzQuestion";
                             break;
                     }
@@ -344,7 +344,7 @@ namespace Utilities.Courses
                 Console.WriteLine("{0}", e.Message ?? "");
             }
 
-            rval.type = TypeType.Undefined;
+            rval.type = TypeType.Unknown;
             if (q is TrueFalseQuestion)
             {
 
@@ -370,14 +370,14 @@ namespace Utilities.Courses
                 }
                 else if (q is XyzQuestion)
                 {
-                    rval.type = TypeType.XYZ;
+                    rval.type = TypeType.Xyz;
                 }
 
             }
             else if (q is ShortTextQuestion)
             {
 
-                rval.type = TypeType.Transform;
+                rval.type = TypeType.ShortText;
 
                 var tq = q as ShortTextQuestion;
                 rval.TrueAnswers = new string[tq.Answers.Count];
@@ -389,7 +389,7 @@ namespace Utilities.Courses
             else if (q is NumericalQuestion)
             {
 
-                rval.type = TypeType.Weird;
+                rval.type = TypeType.Numerical;
 
                 rval.TrueAnswers = new string[1];
                 rval.TrueAnswers[0] = q.ExpectedAnswer();
