@@ -121,7 +121,7 @@ namespace Utilities.Courses
 				}
 				if (withAnswers)
 				{
-					sb.AppendFormat("{0}: correct answer: [{1}]; your answer: [{2}]\n", answer.Key, answer.Value, val);
+					sb.AppendFormat("{0}: correct answer: [{1}]; your answer: [{2}]\n", answer.Key, correctAnswer, val);
 				}
 
 				if (string.CompareOrdinal(correctAnswer, val) == 0)
