@@ -67,6 +67,22 @@ namespace Utilities.Tests
         }
 
         [Fact]
+        public void MultichoiceReportsQuestionsFailingTheSchema()
+        {
+            var dir = Tool.TempDir();
+            Directory.CreateDirectory(Path.Combine(dir, "bad"));
+            File.Copy(Tool.Example("questions", "broken.xml"), Path.Combine(dir, "bad", "broken.xml"));
+            File.Copy(Tool.Example("questions", "capital.xml"), Path.Combine(dir, "bad", "capital.xml"));
+            File.WriteAllText(Path.Combine(dir, "bad", "bad.CSV"), "broken.xml capital.xml");
+            File.WriteAllText(Path.Combine(dir, "bad-1.txt"), "1: A\n");
+            Tool.Program(dir, "006_Utilities", "-coursework", "bad", "-type", "mcq", "-results", "res");
+            string spec = File.ReadAllText(Path.Combine(dir, "res", "1.html"));
+            Assert.Contains("'Guess' is invalid", spec);
+            Assert.Contains("capital of France", spec);
+            Assert.Contains("/2", File.ReadAllText(Path.Combine(dir, "res", "1.txt")));
+        }
+
+        [Fact]
         public void ReportsMissingPlugin()
         {
             var dir = Tool.TempDir();
