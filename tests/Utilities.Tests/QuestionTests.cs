@@ -101,6 +101,7 @@ namespace Utilities.Tests
                 Assert.Contains("multiple_choice_question", truth);
                 Assert.Contains("Paris", truth);
                 Assert.Contains("<item ", Read("q12-html/q12-html.xml"));
+                Assert.Contains("All of X, Y, and Z", Read("q12-q0003/q12-q0003.xml"));
             }
         }
 
