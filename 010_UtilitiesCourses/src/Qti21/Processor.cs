@@ -67,15 +67,6 @@ namespace Utilities.Courses.Qti21
                             sections.Add(new KeyValuePair<string, List<string>>(string.Format("{0}-q{1:0000}", quizId, i), variants));
                     }
 
-                    var test = new resourceType()
-                    {
-                        identifier = quizId,
-                        type = TestResourceType,
-                        href = AssessmentTestFile,
-                        file = new fileType() { href = AssessmentTestFile },
-                        dependency = new dependencyType[0]
-                    };
-                    resources.Add(test);
                     var dependencies = new List<dependencyType>();
                     foreach (var section in sections)
                     {
@@ -91,7 +82,15 @@ namespace Utilities.Courses.Qti21
                             dependencies.Add(new dependencyType() { identifierref = id });
                         }
                     }
-                    test.dependency = dependencies.ToArray();
+                    // the test comes first in the manifest and depends on every item
+                    resources.Insert(0, new resourceType()
+                    {
+                        identifier = quizId,
+                        type = TestResourceType,
+                        href = AssessmentTestFile,
+                        file = new fileType() { href = AssessmentTestFile },
+                        dependency = dependencies.ToArray()
+                    });
                     WriteEntry(archive, AssessmentTestFile, w => WriteTest(w, quizId, quizName, sections));
 
                     var manifest = new manifestType()
