@@ -109,8 +109,7 @@ namespace Utilities.Tests
         public void PapersComeFromTheGeneratedLibrary()
         {
             var dir = Tool.TempDir();
-            string lib(string part) => "-r:" + Path.Combine(Tool.Root, part, "bin", "Debug", part + ".dll");
-            Tool.Run(Dir, "mcs", "-target:library", lib("012_UtilitiesCourses"), "-out:" + Path.Combine(dir, "qlib.dll"),
+            Tool.Run(Dir, "mcs", "-target:library", Tool.Reference("012_UtilitiesCourses"), "-out:" + Path.Combine(dir, "qlib.dll"),
                 "cs/capital.cs", "cs/primes.cs", "cs/loops.cs");
             File.Copy(Tool.Example("paper", "template.html"), Path.Combine(dir, "template.html"));
             string output = Tool.Program(dir, "011_Utilities", "-library", "qlib.dll", "-paperCount", "2", "-startId", "5",

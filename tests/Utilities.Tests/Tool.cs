@@ -25,6 +25,9 @@ namespace Utilities.Tests
 
         public static string Exe(string part) => Path.Combine(Root, part, "bin", "Debug", part + ".exe");
 
+        /// <summary>The mcs option that references a built library part.</summary>
+        public static string Reference(string part) => "-r:" + Path.Combine(Root, part, "bin", "Debug", part + ".dll");
+
         public static string TempDir()
         {
             var dir = Path.Combine(Path.GetTempPath(), "utilities-tests-" + Guid.NewGuid().ToString("N"));
@@ -80,8 +83,7 @@ namespace Utilities.Tests
             var root = TempDir();
             CopyFolder(Example(), Path.Combine(root, "examples"));
             var courses = Path.Combine(root, "examples", "courses");
-            string lib(string part) => "-r:" + Path.Combine(Root, part, "bin", "Debug", part + ".dll");
-            Run(courses, "mcs", "-target:library", "-r:System.Web", lib("001_UtilitiesCourses"), lib("012_UtilitiesCourses"),
+            Run(courses, "mcs", "-target:library", "-r:System.Web", Reference("001_UtilitiesCourses"), Reference("012_UtilitiesCourses"),
                 "-out:hello/hello.DLL", "hello/hello.cs");
             return root;
         });
