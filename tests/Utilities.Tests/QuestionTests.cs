@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Utilities.Extensions;
 using Xunit;
@@ -125,7 +126,22 @@ namespace Utilities.Tests
                 var answers = File.ReadAllLines(Path.Combine(dir, "answers", version + ".txt"));
                 Assert.Equal(3, answers.Length);
                 Assert.All(answers, line => Assert.Equal(3, line.Split('\t').Length));
+                string loops = paper.Substring(paper.IndexOf("run <b>forever</b>?"));
+                string xyz = string.Concat(Regex.Matches(loops, "<code>(.*?)</code>").Cast<Match>().Take(3)
+                    .Select((m, i) => Forever.Contains(m.Groups[1].Value) ? "XYZ".Substring(i, 1) : ""));
+                var options = Regex.Matches(loops, "<li class=\"ansStd\">(.*?)</li>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+                Assert.Equal(5, options.Length);
+                Assert.Contains(options[(int)Math.Log(int.Parse(answers[2].Split('\t')[1]), 2)], RightOptions(xyz));
             }
         }
+
+        static readonly string[] Forever = { "while (true) { }", "for (;;) { }", "do { } while (1 == 1);" };
+
+        /// <summary>The options, of either answer list, that are right when just these of X, Y and Z are true.</summary>
+        static string[] RightOptions(string xyz) =>
+            xyz.Length == 0 ? new[] { "None of X, Y, and Z", "None, or only one of X, Y, and Z" }
+            : xyz.Length == 1 ? new[] { xyz + " only", "None, or only one of X, Y, and Z" }
+            : xyz.Length == 2 ? new[] { xyz[0] + " and " + xyz[1] + " only", "All, or two of X, Y, and Z" }
+            : new[] { "All of X, Y, and Z", "All, or two of X, Y, and Z" };
     }
 }

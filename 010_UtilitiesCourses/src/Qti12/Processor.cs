@@ -187,7 +187,7 @@ namespace Utilities.Courses.Qti12
             }
 
             var text = q.Stem;
-            if (q is XyzQuestion) { text = (q as XyzQuestion).GetXyz(); }
+            if (q is XyzQuestionBase) { text = (q as XyzQuestionBase).GetXyz(); }
             
             thisItem.itemmetadata = new itemmetadataType();
             thisItem.itemmetadata.qtimetadata = new qtimetadatafieldType[2];
@@ -223,8 +223,8 @@ namespace Utilities.Courses.Qti12
                     quotedText = "";
                     if (q is TruthQuestion)
                         quotedText = (q as TruthQuestion).AnswerOptions[i];
-                    else if (q is XyzQuestion)
-                        quotedText = (q as XyzQuestion).XyzAnswerList[i];
+                    else if (q is XyzQuestionBase)
+                        quotedText = (q as XyzQuestionBase).XyzAnswerList[i];
                     thisItem.presentation.response_lid.render_choice[i] = new render_choiceType();
                     thisItem.presentation.response_lid.render_choice[i].response_label = new response_labelType();
                     thisItem.presentation.response_lid.render_choice[i].response_label.ident = (1000 * variantId + i).ToString();

@@ -219,7 +219,7 @@ namespace Utilities.Courses.Qti21
             }
 
             var text = q.Stem;
-            if (q is XyzQuestion) { text = (q as XyzQuestion).GetXyz(); }
+            if (q is XyzQuestionBase) { text = (q as XyzQuestionBase).GetXyz(); }
 
             StartItem(w, id, q.Id);
 
@@ -250,8 +250,8 @@ namespace Utilities.Courses.Qti21
                     string choice = "";
                     if (q is TruthQuestion)
                         choice = (q as TruthQuestion).AnswerOptions[i];
-                    else if (q is XyzQuestion)
-                        choice = (q as XyzQuestion).XyzAnswerList[i];
+                    else if (q is XyzQuestionBase)
+                        choice = (q as XyzQuestionBase).XyzAnswerList[i];
                     w.WriteStartElement("simpleChoice");
                     w.WriteAttributeString("identifier", "C" + i);
                     w.WriteString(choice);

@@ -178,7 +178,7 @@ namespace Utilities.Courses
         private static void PrintDiagnostics(Exception ex, string qId, string result)
         {
             var lines = result.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-            Console.WriteLine("Problem found in " + qId + ": " + ex.Message);
+            Console.WriteLine("Problem found in " + qId + ": " + (ex.InnerException ?? ex).Message);
             Console.WriteLine("----- Start of " + qId + " return value -----");
             for (var i = 0; i < lines.Length; ++i)
             {

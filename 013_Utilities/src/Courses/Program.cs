@@ -372,6 +372,10 @@ namespace Utilities.Courses
                 {
                     rval.type = TypeType.Xyz;
                 }
+                else if (q is WeakXyzQuestion)
+                {
+                    rval.type = TypeType.WeakXyz;
+                }
 
             }
             else if (q is ShortTextQuestion)
