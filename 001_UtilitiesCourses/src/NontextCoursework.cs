@@ -165,8 +165,10 @@ namespace Utilities.Courses
 			Random random = GetRandom(uid);
 
 			string fileMask = String.Format("*.{0}", config["FileExt"]);
-			// The index below picks from the order Directory.GetFiles returns the files in.
+			// The index below picks from the files in ordinal name order, so a uid always gets the
+			// same file whatever order Directory.GetFiles returns them in.
 			string[] files = Directory.GetFiles(PluginFileBaseName, fileMask);
+			Array.Sort(files, StringComparer.Ordinal);
 			int numProjectsInList = files.Length;
 			if (numProjectsInList > 0)
 			{

@@ -17,7 +17,7 @@ namespace Utilities.Courses
         {
             var question = new StringBuilder();
 
-            if (incorrects.Count >= 4)
+            if (incorrects.Count >= 4 && corrects.Count > 0)
             {
                 var hs = new HashSet<int>();
 
@@ -79,7 +79,8 @@ namespace Utilities.Courses
             }
             else
             {
-                string e = string.Format("{0}: The false statement pool should have a minimum of {1} statements.", this.Id, 4);
+                string e = corrects.Count == 0 ? string.Format("{0}: The true statement pool should have a minimum of {1} statement.", this.Id, 1)
+                    : string.Format("{0}: The false statement pool should have a minimum of {1} statements.", this.Id, 4);
                 question.AppendLine(e);
                 throw new Exception(e);
             }

@@ -25,6 +25,11 @@ namespace Utilities.Courses
                     }
                 }
             }
+            else
+            {
+                sb = new StringBuilder(string.Format("Schema Error: {0} does not exist\n", xsdfile));
+                isItValid = false;
+            }
 
             return isItValid;
         }

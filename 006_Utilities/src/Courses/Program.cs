@@ -72,7 +72,7 @@ namespace Utilities.Courses
 					return;
 				}
 
-				var matricNumber = uint.Parse(Path.GetFileNameWithoutExtension(textFile).Split('-')[1].Split('.')[0]);
+				var matricNumber = uint.Parse(Path.GetFileNameWithoutExtension(textFile).Substring(courseId.Length + 1).Split('.')[0]);
 
 				Directory.CreateDirectory(options[OPT_RESULTS_FOLDER]);
 				var md = Path.ChangeExtension(Path.Combine(options[OPT_RESULTS_FOLDER], matricNumber.ToString()), "txt");

@@ -71,6 +71,8 @@ class Program {
         if (String.IsNullOrWhiteSpace( line ))
           continue;
         string[] parts = line.Split( '\t' );
+        if (parts.Length < 2)
+          continue;
         uint auid = UInt32.Parse( parts[0].Trim() );
         string upi = parts[1].Trim();
         string resultsPath = Path.ChangeExtension( Path.Combine( options[OPT_RESULTS_FOLDER], auid.ToString() ), "txt" );
@@ -98,6 +100,7 @@ class Program {
       ContentType contType = new ContentType( "text/plain" ) { Name = attachmentFileName };
       Attachment attach = new Attachment( resultsFilePath, contType );
       attach.ContentDisposition.DispositionType = "attachment";
+      using (attach)
       using (MailMessage msg = new MailMessage( from, to, subject, body )) {
         msg.Attachments.Add( attach );
 

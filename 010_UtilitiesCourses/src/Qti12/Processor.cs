@@ -47,11 +47,11 @@ namespace Utilities.Courses.Qti12
             var htmlQit = DoHtml(htmlFiles, quizName);
             var csQits = DoCSharp(csFiles, refs, qVariants);
 
-            CreateQtiArchive(quizId, htmlQit, csQits);
+            CreateQtiArchive(quizId, quizName, htmlQit, csQits);
 
         }
 
-        private static void CreateQtiArchive(string quizId, questestinteropType htmlQit, List<questestinteropType> csQits)
+        private static void CreateQtiArchive(string quizId, string quizName, questestinteropType htmlQit, List<questestinteropType> csQits)
         {
             try
             {
@@ -59,7 +59,7 @@ namespace Utilities.Courses.Qti12
 
                 Directory.CreateDirectory(Path.Combine(quizId + "-html"));
                 string metaFile = Path.Combine(quizId + "-html", AssessmentMetaFile);
-                File.WriteAllText(metaFile, GetAssessmentMetaInfo(quizId + "-html", quizId + "-html"));
+                File.WriteAllText(metaFile, GetAssessmentMetaInfo(quizId + "-html", quizName));
 
                 string xmlFile = Path.Combine(quizId + "-html", Path.ChangeExtension(quizId + "-html", ".xml"));
                 var xs = new System.Xml.Serialization.XmlSerializer(typeof(questestinteropType));
