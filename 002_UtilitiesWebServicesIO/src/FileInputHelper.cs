@@ -19,7 +19,7 @@ namespace Utilities.WebServices.IO
         public static string GetFileWithFullPath(string folder, string file)
         {
             string ret = null;
-            if (CheckPath(folder))
+            if (CheckPath(folder) && CheckPath(folder + "/" + file))
             {
                 ret = Path.Combine(GetRootFolder(), folder, file);
             }
@@ -27,7 +27,7 @@ namespace Utilities.WebServices.IO
         }
         public static string GetFileWithFullPath(string file)
         {
-            return Path.Combine(GetRootFolder(), file);
+            return CheckPath(file) ? Path.Combine(GetRootFolder(), file) : null;
         }
 
         private static string GetRootFolder()
@@ -47,7 +47,9 @@ namespace Utilities.WebServices.IO
                 try
                 {
                     new Uri(url);
-                    ret = true;
+                    // the path must stay inside the data root
+                    string root = Path.GetFullPath(GetRootFolder()).TrimEnd('/', '\\') + Path.DirectorySeparatorChar;
+                    ret = Path.GetFullPath(Path.Combine(root, path)).StartsWith(root, StringComparison.Ordinal);
                 }
                 catch (UriFormatException)
                 {

@@ -38,7 +38,10 @@ namespace Utilities.WebServices.IO
                 var key = Console.ReadKey(true);
                 if (key.Key == ConsoleKey.Enter)
                     break;
-                Password += key.KeyChar;
+                if (key.Key == ConsoleKey.Backspace)
+                    Password = string.IsNullOrEmpty(Password) ? Password : Password.Remove(Password.Length - 1);
+                else
+                    Password += key.KeyChar;
             }
             Console.WriteLine();
 

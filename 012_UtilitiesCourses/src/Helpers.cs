@@ -149,7 +149,7 @@ namespace Utilities.Courses
             CompilerResults results = codeProvider.CompileAssemblyFromSource(compilerParams, sourceCode);
 
             StringBuilder errors = new StringBuilder();
-            if (results.Errors.Count > 0)
+            if (results.Errors.HasErrors)
             {
                 foreach (CompilerError error in results.Errors)
                 {

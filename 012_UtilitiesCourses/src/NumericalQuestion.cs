@@ -40,14 +40,14 @@ namespace Utilities.Courses
             // Range is inclusive
             double x;
 
-            double.TryParse(submittedAns, out x);
+            bool isNumber = double.TryParse(submittedAns, out x);
             double g;
             double l;
 
             double.TryParse(AnsGTE, out g);
             double.TryParse(AnsLTE, out l);
 
-            return x >= l && x <= g;
+            return isNumber && x >= g && x <= l;
         }
     }
 }

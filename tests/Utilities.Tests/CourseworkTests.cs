@@ -152,6 +152,23 @@ namespace Utilities.Tests
             Assert.Contains("upi7</string>", host.Get(7, "user"));
             Assert.Matches("\\d+\\.\\d+\\.\\d+\\.\\d+", host.Get(7, "version"));
             Assert.Contains("Header UOAid, value 7", host.Get(7, "test"));
+            using (var client = new HttpClient())
+            {
+                client.DefaultRequestHeaders.Add("X-Note", "<b>bold</b>");
+                Assert.Contains("Header X-Note, value &lt;b&gt;bold&lt;/b&gt;", client.GetStringAsync(host.Url + "test").Result);
+            }
+        }
+
+        [Fact]
+        public void KeepsCourseIdsInsideTheDataRoot()
+        {
+            // a multichoice course beside the data root, reached as quiz/../../outside
+            string examples = Path.Combine(Tool.Courses.Value, "examples");
+            Directory.CreateDirectory(Path.Combine(examples, "outside", "quiz"));
+            File.WriteAllText(Path.Combine(examples, "outside.CSV"), "questions/capital.xml");
+            Assert.Contains("capital of France", host.Get(42, "cwmcq?cid=quiz"));
+            Assert.DoesNotContain("capital of France", host.Get(42, "cwmcq?cid=quiz/../../outside"));
+            Assert.DoesNotContain("capital of France", host.Get(42, "cwmcq?cid=" + Uri.EscapeDataString(Path.Combine(examples, "outside"))));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Utilities.Tests
@@ -32,6 +33,22 @@ namespace Utilities.Tests
             Assert.Matches("Duplicate versions exist[^\\n]*\\n\\t00000062", output);
             Assert.Matches("fail the checksum[^\\n]*\\n\\t00000056", output);
             Assert.Contains("Cannot open answers/00000056.txt.", output);
+        }
+
+        [Fact]
+        public void GradesOnPastBlankShortAndMisreadLines()
+        {
+            var dir = Tool.TempDir();
+            Tool.CopyFolder(Tool.Example("grading"), dir);
+            File.AppendAllText(Path.Combine(dir, "sheets.txt"),
+                "  5678901   White        Eve    A101         020401\n" +
+                "  6789012   Black        Fay    B10100000079 0X0108\n" +
+                "  78\n\n");
+            string output = Tool.Program(dir, "008_Utilities", "-answers", "answers", "-results", "res", "sheets.txt");
+            Assert.Contains("6789012\tBlack\tFay\tB\t00000079\t4", output);
+            Assert.Matches("fail the checksum[^\\n]*\\n(\\t.*\\n)*\\t {8}\\n", output.Replace("\r", ""));
+            var csv = File.ReadAllLines(Path.Combine(dir, "sheets.csv"));
+            Assert.Equal(new[] { "5678901,", "6789012,0,3,1,", "78," }, csv.Skip(4));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Utilities.CommandLine;
+using Utilities.Courses;
 using Utilities.Extensions;
 using Xunit;
 
@@ -47,6 +48,21 @@ namespace Utilities.Tests
         public void RejectsUnknownOptionAndMissingValue(params string[] args)
         {
             Assert.False(Options().Parse(args));
+        }
+    }
+
+    public class NumericalQuestionTests
+    {
+        [Fact]
+        public void AcceptsOnlyNumbersInTheRange()
+        {
+            var q = new NumericalQuestion(new System.Random(0), false) { AnsGTE = "-0.5", AnsLTE = "1.5" };
+            Assert.True(q.IsCorrectAnswer("1"));
+            Assert.True(q.IsCorrectAnswer("1.5"));
+            Assert.False(q.IsCorrectAnswer("2"));
+            Assert.False(q.IsCorrectAnswer("-1"));
+            Assert.False(q.IsCorrectAnswer(""));
+            Assert.False(q.IsCorrectAnswer("one"));
         }
     }
 

@@ -52,6 +52,51 @@ namespace Utilities.Tests
             Assert.Contains("File missing.xml does not exist", output);
         }
 
+        [Fact]
+        public void TakesFilesFromOtherFoldersAndSourcesWithWarnings()
+        {
+            var dir = Tool.TempDir();
+            Tool.CopyFolder(Tool.Example("questions"), Path.Combine(dir, "questions"));
+            // compiles, with a warning for the unused variable
+            File.WriteAllText(Path.Combine(dir, "questions", "warned.cs"),
+                File.ReadAllText(Tool.Example("questions", "sqrt.cs")).Replace("int n =", "int unused = 0; int n ="));
+            Tool.Program(dir, "013_Utilities", "-csFolder", "cs", "-htmlFolder", "html", "questions/capital.xml", Path.Combine(dir, "questions", "warned.cs"));
+            Assert.True(File.Exists(Path.Combine(dir, "cs", "capital.cs")));
+            Assert.True(File.Exists(Path.Combine(dir, "html", "capital.htm")));
+            Assert.Contains("square root of", File.ReadAllText(Path.Combine(dir, "html", "warned.htm")));
+
+            Tool.Program(dir, "010_UtilitiesCourses", "-id", "w", "-qtiVersion", "2.1", "-variants", "1", "questions/warned.cs");
+            using (var zip = ZipFile.OpenRead(Path.Combine(dir, "w.zip")))
+            {
+                Assert.NotNull(zip.GetEntry("items/w-q0000-v0.xml"));
+            }
+        }
+
+        [Fact]
+        public void PaperTakesQuestionMethodsWithoutIsProof()
+        {
+            var dir = Tool.TempDir();
+            File.WriteAllText(Path.Combine(dir, "two.cs"), @"using System;
+namespace Utilities.Courses {
+public class QHelper : IQHelper {
+    public static string capital(Random random, Action<string, ushort> registerAnswer)
+    {
+        var q = new TruthQuestion(random, false);
+        q.Id = ""capital"";
+        q.Stem = ""Which city is the capital of France?"";
+        q.AddCorrects(""Paris"");
+        q.AddIncorrects(""Lyon"", ""Nice"", ""Lille"", ""Brest"");
+        return q.GetQuestion(registerAnswer);
+    }
+}
+}");
+            Tool.Run(dir, "mcs", "-target:library", Tool.Reference("012_UtilitiesCourses"), "-out:two.dll", "two.cs");
+            File.WriteAllText(Path.Combine(dir, "template.html"), "<html><body><div class=\"cws_code_q\">capital</div></body></html>");
+            Tool.Program(dir, "011_Utilities", "-library", "two.dll", "-startId", "5", "-htmlFolder", "papers", "-answerFolder", "answers", "template.html");
+            Assert.Contains("capital of France", File.ReadAllText(Path.Combine(dir, "papers", "00000055.html")));
+            Assert.Matches("^1\t(1|2|4|8|16)\t2$", File.ReadAllLines(Path.Combine(dir, "answers", "00000055.txt")).Single());
+        }
+
         static string[] QtiInputs => new[] { "intro.html", "sqrt.cs", "keyword.cs", "cs/capital.cs", "cs/primes.cs" };
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
@@ -366,7 +367,7 @@ namespace Utilities.Courses
             foreach (DictionaryEntry ev in variables)
             {
                 string key = ev.Key.ToString();
-                html.AppendFormat("{0}={1}", key, ev.Value);
+                html.AppendFormat("{0}={1}", WebUtility.HtmlEncode(key), WebUtility.HtmlEncode((string)ev.Value));
                 html.AppendLine();
             }
             html.AppendLine("</pre>");
@@ -375,7 +376,7 @@ namespace Utilities.Courses
             IncomingWebRequestContext headers = WebOperationContext.Current.IncomingRequest;
             foreach (string h in headers.Headers.AllKeys)
             {
-                html.AppendFormat("Header {0}, value {1}", h, headers.Headers.Get(h));
+                html.AppendFormat("Header {0}, value {1}", WebUtility.HtmlEncode(h), WebUtility.HtmlEncode(headers.Headers.Get(h)));
                 html.AppendLine();
             }
             html.AppendLine("</pre>");

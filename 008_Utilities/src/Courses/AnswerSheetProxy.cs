@@ -32,7 +32,7 @@ namespace Utilities.Courses
             {
                 var qi= QInfo[i];
                 var code = ansCodes.Length >= i * 2 + 2 ? ansCodes.Substring(i * 2, 2) : string.Empty;
-                qi.SubmittedAnswer = string.IsNullOrWhiteSpace(code) ? 0 : uint.Parse(code);
+                qi.SubmittedAnswer = uint.TryParse(code, out uint submitted) ? submitted : 0;
                 TotalMarks += qi.SubmittedAnswer == qi.ExpectedAnswer ? qi.Mark : 0;
             }
         }

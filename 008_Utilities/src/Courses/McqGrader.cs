@@ -135,6 +135,7 @@ namespace Utilities.Courses
                 string line;
                 while ((line = sr.ReadLine()) != null)
                 {
+                    if (string.IsNullOrWhiteSpace(line)) continue;
                     var asp= DoStudentScript(usedVersions, duplicateVersions, versionsFailingChecksum, line);
 
                     answerSheets.Add(asp);
@@ -175,6 +176,7 @@ namespace Utilities.Courses
             // '456789012345678901234567890123456789012345678901234567890123456789012'
             //          1         2         3         4         5         6         7
 
+            line = line.PadRight(45);
             var student = line.Substring(2, 9).Trim();
             var surname = line.Substring(12, 13).Trim();
             var firstname = line.Substring(25, 7).Trim();
@@ -191,9 +193,9 @@ namespace Utilities.Courses
             if (!usedVersions.Add(version)) duplicateVersions.Add(version);
 
             //
-            // if version ID fails checksum add it
+            // if version ID is not a number or fails checksum add it
             //
-            if (UintEx.ChecksumFails(uint.Parse(version)))
+            if (!uint.TryParse(version, out uint versionNumber) || UintEx.ChecksumFails(versionNumber))
             {
                 versionsFailingChecksum.Add(version);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Web;
 using System.Xml;
@@ -236,7 +237,9 @@ namespace Utilities.Courses
                 var methodInfo = this.globalType.GetMethod(code);
                 if (methodInfo != null)
                 {
-                    var obj = methodInfo.Invoke(this.globalInstance, new object[] { this.random, new Action<string, ushort>(this.answerWriter.Write), this.isProof });
+                    // a question method takes (random, registerAnswer) and, optionally, isProof
+                    var args = new object[] { this.random, new Action<string, ushort>(this.answerWriter.Write), this.isProof };
+                    var obj = methodInfo.Invoke(this.globalInstance, args.Take(methodInfo.GetParameters().Length).ToArray());
                     result = (string)obj;
                 }
             }

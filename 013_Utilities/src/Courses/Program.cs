@@ -94,7 +94,7 @@ namespace Utilities.Courses
                                     folder = ".";
                                 }
                             }
-                            File.WriteAllText(Path.ChangeExtension(Path.Combine(folder, file), "htm"), proofHtml);
+                            File.WriteAllText(Path.ChangeExtension(Path.Combine(folder, Path.GetFileName(file)), "htm"), proofHtml);
                         }
                         else
                         {
@@ -196,7 +196,7 @@ namespace Utilities.Courses
                                 folder = ".";
                             }
                         }
-                        File.WriteAllText(Path.ChangeExtension(Path.Combine(folder, f), "cs"), code);
+                        File.WriteAllText(Path.ChangeExtension(Path.Combine(folder, Path.GetFileName(f)), "cs"), code);
 
                         string proofHtml = GetHtmlProof(qDefn, hasMathJax);
                         folder = options[OPT_HTML_FOLDER];
@@ -212,7 +212,7 @@ namespace Utilities.Courses
                                 folder = ".";
                             }
                         }
-                        File.WriteAllText(Path.ChangeExtension(Path.Combine(folder, f), "htm"), proofHtml);
+                        File.WriteAllText(Path.ChangeExtension(Path.Combine(folder, Path.GetFileName(f)), "htm"), proofHtml);
 
                     }
                 }
@@ -307,7 +307,7 @@ namespace Utilities.Courses
 
             StringBuilder sb = new StringBuilder();
 
-            if (results.Errors.Count > 0)
+            if (results.Errors.HasErrors)
             {
                 foreach (CompilerError err in results.Errors)
                 {
@@ -470,16 +470,16 @@ namespace Utilities.Courses
                         for (int i = 0; i < qDefn.TrueAnswers.Length; i++)
                         {
                             xmlw.WriteStartElement("li");
-                            if (qDefn.ansInPreTag)
-                            {
-                                xmlw.WriteStartElement("pre");
-                            }
-                            else if (qDefn.ansInConstWidthFont)
+                            if (qDefn.ansInConstWidthFont)
                             {
                                 xmlw.WriteStartElement("code");
                             }
+                            else if (qDefn.ansInPreTag)
+                            {
+                                xmlw.WriteStartElement("pre");
+                            }
 
-                            WriteAnswer(xmlw, qDefn, qDefn.TrueAnswers[i]);
+                            xmlw.WriteRaw(qDefn.TrueAnswers[i]);
 
                             if (qDefn.ansInPreTag || qDefn.ansInConstWidthFont)
                             {
