@@ -7,10 +7,11 @@ namespace Utilities.Tests
     /// <summary>008 grades answer sheets against 011's answer files; 009 patches those files.</summary>
     public class GradingTests
     {
-        static string Grade(out string dir)
+        static string Grade(out string dir, string moreSheets = "")
         {
             dir = Tool.TempDir();
             Tool.CopyFolder(Tool.Example("grading"), dir);
+            File.AppendAllText(Path.Combine(dir, "sheets.txt"), moreSheets);
             return Tool.Program(dir, "008_Utilities", "-answers", "answers", "-results", "res", "-feedback", "sheets.txt");
         }
 
@@ -38,13 +39,10 @@ namespace Utilities.Tests
         [Fact]
         public void GradesOnPastBlankShortAndMisreadLines()
         {
-            var dir = Tool.TempDir();
-            Tool.CopyFolder(Tool.Example("grading"), dir);
-            File.AppendAllText(Path.Combine(dir, "sheets.txt"),
+            string output = Grade(out string dir,
                 "  5678901   White        Eve    A101         020401\n" +
                 "  6789012   Black        Fay    B10100000079 0X0108\n" +
                 "  78\n\n");
-            string output = Tool.Program(dir, "008_Utilities", "-answers", "answers", "-results", "res", "sheets.txt");
             Assert.Contains("6789012\tBlack\tFay\tB\t00000079\t4", output);
             Assert.Matches("fail the checksum[^\\n]*\\n(\\t.*\\n)*\\t {8}\\n", output.Replace("\r", ""));
             var csv = File.ReadAllLines(Path.Combine(dir, "sheets.csv"));
