@@ -107,8 +107,7 @@ namespace Utilities.Courses
 				{
 					if (InheritsFrom(type, typeof(Coursework)))
 					{
-						object oi = Activator.CreateInstance(type);
-						cw = (Coursework)oi;
+						cw = (Coursework)Activator.CreateInstance(type);
 						// The name must be set before Initialize, because AddAdminsFromFile
 						// derives the admin file path from it.
 						cw.PluginFileBaseName = Path.ChangeExtension(pluginFile, null);

@@ -48,15 +48,15 @@ namespace Utilities.Courses
 		{
 			this.InitInputs(uid);
 
-			var emptyHtml = Coursework.EmptyDocument;
+			var html = Coursework.EmptyDocument;
 			// GenerateHTML returns its stream rewound to position 0, so ReadToEnd gets the whole
 			// document.
 			using (var reader = new StreamReader(this.GenerateHTML(withAnswers, uid)))
 			{
-				emptyHtml = reader.ReadToEnd();
+				html = reader.ReadToEnd();
 			}
 
-			return emptyHtml;
+			return html;
 		}
 
 		public override string Answers(bool withAnswers, uint uid)
@@ -335,7 +335,7 @@ namespace Utilities.Courses
 					TrueFalseQuestion q = null;
 
 					// check all the parameters for validity
-					bool paramsOK = false;
+					bool skipProcessing = false;
 					// Types other than XYZ and TRUTH leave q null, so nothing is rendered.
 					switch (xmlQ.type)
 					{
@@ -344,17 +344,17 @@ namespace Utilities.Courses
 							q = new XyzQuestion(this.random, withAnswers);
 							// XYZ needs at least three true and three false statements, and TRUTH
 							// needs one true and four false. A shortfall writes a message and sets
-							// paramsOK to true, which skips the question.
+							// skipProcessing to true, which skips the question.
 							if (xmlQ.TrueAnswers.Length < 3)
 							{
 								xw.WriteString("At least three true statements required.");
-								paramsOK = true;
+								skipProcessing = true;
 							}
 
 							if (xmlQ.FalseAnswers.Length < 3)
 							{
 								xw.WriteString("At least three false statements required.");
-								paramsOK = true;
+								skipProcessing = true;
 							}
 							break;
 						}
@@ -364,18 +364,18 @@ namespace Utilities.Courses
 							if (xmlQ.TrueAnswers.Length < 1)
 							{
 								xw.WriteString("At least one true statement required.");
-								paramsOK = true;
+								skipProcessing = true;
 							}
 							if (xmlQ.FalseAnswers.Length < 4)
 							{
 								xw.WriteString("At least four false statements required.");
-								paramsOK = true;
+								skipProcessing = true;
 							}
 							break;
 						}
 					}
 
-					if (!paramsOK && q != null)
+					if (!skipProcessing && q != null)
 					{
 						q.Id = xmlQ.id;
 						q.Stem = xmlQ.Stem;

@@ -27,15 +27,15 @@ namespace Utilities.Courses
 			xd.Load(template);
 
 			// remove DOCTYPE
-			var doc = xd.DocumentType;
-			if(doc != null)
+			var docType = xd.DocumentType;
+			if(docType != null)
 			{
-				xd.RemoveChild(doc);
+				xd.RemoveChild(docType);
 			}
-			var xmlDoc = xd.DocumentElement;
+			var docEl = xd.DocumentElement;
 
 			// find nodes with class="cws_code_q"
-			var qNodes = xmlDoc.SelectNodes(String.Format("//*[@class='{0}']", CS_Code_q));
+			var qNodes = docEl.SelectNodes(String.Format("//*[@class='{0}']", CS_Code_q));
 			foreach (XmlElement qNode in qNodes)
 			{
 				string code = System.Web.HttpUtility.HtmlDecode(qNode.InnerText.Trim());
@@ -46,7 +46,7 @@ namespace Utilities.Courses
 			}
 
 			// find nodes with class="cws_code_a"
-			var aNodes = xmlDoc.SelectNodes(String.Format("//*[@class='{0}']", CS_Code_a));
+			var aNodes = docEl.SelectNodes(String.Format("//*[@class='{0}']", CS_Code_a));
 			foreach (XmlElement aNode in aNodes)
 			{
 				if (withAnswers)
@@ -62,12 +62,12 @@ namespace Utilities.Courses
 			}
 
 			// Only a body element without a namespace is matched.
-			var body = xmlDoc.SelectSingleNode("//body");
+			var body = docEl.SelectSingleNode("//body");
 			if (body != null)
 			{
-				var dateTime = xd.CreateElement("p");
-				dateTime.InnerXml = String.Format("Powered by <a href='http://assessments.example/'>Dividni</a>.");
-				body.AppendChild(dateTime);
+				var footer = xd.CreateElement("p");
+				footer.InnerXml = "Powered by <a href='http://assessments.example/'>Dividni</a>.";
+				body.AppendChild(footer);
 			}
 
 			var settings = new XmlWriterSettings
@@ -91,13 +91,13 @@ namespace Utilities.Courses
 
 		public override string Specification(bool withAnswers, uint uid)
 		{
-			string emptyHtml = Coursework.EmptyDocument;
+			string html = Coursework.EmptyDocument;
 			using (StreamReader reader = new StreamReader(this.ProcessTemplateHTML(withAnswers, uid)))
 			{
-				emptyHtml = reader.ReadToEnd();
+				html = reader.ReadToEnd();
 			}
 
-			return emptyHtml;
+			return html;
 		}
 
 		string GetExecResult(uint uid, string code)
