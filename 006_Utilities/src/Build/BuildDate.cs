@@ -11,7 +11,7 @@ namespace Utilities.Build
 			get
 			{
 				string filePath = Assembly.GetCallingAssembly().Location;
-				const int cOffset = 60;
+				const int c_PeHeaderOffset = 60;
 				byte[] b = new byte[2048];
 				Stream s = null;
 
@@ -28,7 +28,7 @@ namespace Utilities.Build
 					}
 				}
 
-				int i = BitConverter.ToInt32(b, cOffset);
+				int i = BitConverter.ToInt32(b, c_PeHeaderOffset);
 				int secondsSince1970 = BitConverter.ToInt32(b, i + 8);
 				DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0);
 				dt = dt.AddSeconds(secondsSince1970);

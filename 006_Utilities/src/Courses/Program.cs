@@ -56,7 +56,7 @@ namespace Utilities.Courses
 
 			var submissionsFolder = options[OPT_SUBMISSIONS_FOLDER];
 
-			var pattern = string.Format(courseId + "-*.txt");
+			var pattern = courseId + "-*.txt";
 
 			Console.WriteLine("Searching directory {0} for {1}", submissionsFolder, pattern);
 			var textFiles = Directory.GetFiles(submissionsFolder, pattern);
@@ -75,7 +75,7 @@ namespace Utilities.Courses
 				var matricNumber = uint.Parse(Path.GetFileNameWithoutExtension(textFile).Substring(courseId.Length + 1).Split('.')[0]);
 
 				Directory.CreateDirectory(options[OPT_RESULTS_FOLDER]);
-				var md = Path.ChangeExtension(Path.Combine(options[OPT_RESULTS_FOLDER], matricNumber.ToString()), "txt");
+				var resultsFile = Path.ChangeExtension(Path.Combine(options[OPT_RESULTS_FOLDER], matricNumber.ToString()), "txt");
 
 				var addAnswers = options.IsFlagOptionSet(OPT_ANSWERS);
 
@@ -86,13 +86,13 @@ namespace Utilities.Courses
 				{
 					Console.WriteLine(string.Format("{0}\t{1}", matricNumber, finalMark));
 				}
-				File.WriteAllText(md, results);
+				File.WriteAllText(resultsFile, results);
 
 				var specification = coursework.Specification(false, matricNumber);
-				File.WriteAllText(Path.ChangeExtension(md, "html"), specification);
+				File.WriteAllText(Path.ChangeExtension(resultsFile, "html"), specification);
 
 				var answers = coursework.Answers(true, matricNumber);
-				File.WriteAllText(Path.ChangeExtension(md, "log"), answers);
+				File.WriteAllText(Path.ChangeExtension(resultsFile, "log"), answers);
 			}
 		}
 

@@ -183,7 +183,7 @@ namespace Utilities.Courses
             var initial = line.Substring(32, 1).Trim();
             var coursecode = line.Substring(33, 3);
             var version = line.Substring(36, 8);
-            var aValue = line.Substring(45);
+            var ansCodes = line.Substring(45);
             #endregion
 
             #region version maintenance and checks
@@ -236,7 +236,7 @@ namespace Utilities.Courses
                     }
                 }
 
-                ret.PopulateSubmittedAnswers(aValue);
+                ret.PopulateSubmittedAnswers(ansCodes);
             }
             else
             {
