@@ -81,7 +81,6 @@ namespace Utilities.Courses
                 }
             }
 
-            var r = new TruthQuestion(new Random(), false);
             var qtiVersion = options[OPT_QTI_VERSION];
             switch (qtiVersion)
             {

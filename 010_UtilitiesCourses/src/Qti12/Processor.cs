@@ -77,7 +77,6 @@ namespace Utilities.Courses.Qti12
 
                     string xmlFile2 = Path.Combine(string.Format("{0}-q{1:0000}", quizId, i),
                         Path.ChangeExtension(string.Format("{0}-q{1:0000}", quizId, i), ".xml"));
-                    var xs2 = new System.Xml.Serialization.XmlSerializer(typeof(questestinteropType));
                     using (TextWriter tw = new StreamWriter(xmlFile2))
                     {
                         xs.Serialize(tw, csQits[i]);
@@ -157,12 +156,10 @@ namespace Utilities.Courses.Qti12
             sectionType st = ret.assessment.section;
             st.ident = "root_section";
             st.item = new itemType[qVariants];
-            int itemIdx = 0;
             for (int v = 0; v < qVariants; v++)
             {
                 st.item[v] = new itemType();
                 DoQuestionVariant(asm, qId, st.item[v], v, filename);
-                itemIdx += 1;
             }
             return ret;
         }
@@ -201,7 +198,7 @@ namespace Utilities.Courses.Qti12
             else if (q is ShortTextQuestion)
                 thisItem.itemmetadata.qtimetadata[0].fieldentry = "short_answer_question";
             thisItem.itemmetadata.qtimetadata[1].fieldlabel = "points_possible";
-            thisItem.itemmetadata.qtimetadata[1].fieldentry = q.Marks.ToString(); ;
+            thisItem.itemmetadata.qtimetadata[1].fieldentry = q.Marks.ToString();
 
             thisItem.ident = string.Format("{0}-{1}", qId, variantId);
             thisItem.title = q.Id;
@@ -332,13 +329,13 @@ namespace Utilities.Courses.Qti12
 
         #region Just HTML
 
-        private static questestinteropType DoHtml(List<string> htmlFiles, string quizId)
+        private static questestinteropType DoHtml(List<string> htmlFiles, string quizName)
         {
             var doc = new questestinteropType();
             doc.assessment = new assessmentType();
             doc.assessment.section = new sectionType();
-            doc.assessment.ident = quizId;
-            doc.assessment.title = quizId;
+            doc.assessment.ident = quizName;
+            doc.assessment.title = quizName;
             doc.assessment.qtimetadata = new qtimetadatafieldType[0];
 
             sectionType st = doc.assessment.section;
