@@ -94,8 +94,8 @@ namespace Utilities.Courses
             doc.Load(templateFile);
             var docEl = doc.DocumentElement;
 
-            var outputFile = Path.ChangeExtension(Path.Combine(this.htmlFolder, string.Format("{0}", this.checksummedUniqueIdStr)), "html");
-            using (var answerFile = new StreamWriter(Path.ChangeExtension(Path.Combine(this.answerFolder, string.Format("{0}", this.checksummedUniqueIdStr)), "txt")))
+            var outputFile = Path.ChangeExtension(Path.Combine(this.htmlFolder, this.checksummedUniqueIdStr), "html");
+            using (var answerFile = new StreamWriter(Path.ChangeExtension(Path.Combine(this.answerFolder, this.checksummedUniqueIdStr), "txt")))
             {
                 this.answerWriter = new AnswerWriter(answerFile);
                 if (this.idQuestionsCount > 0)
@@ -159,7 +159,7 @@ namespace Utilities.Courses
             {
                 var p = doc.CreateElement("p");
                 p.SetAttribute("style", "font-size: x-small; text-align: right;");
-                p.InnerXml = String.Format("Powered by <a href='http://solbetix.example/'>Solbetix</a>.");
+                p.InnerXml = "Powered by <a href='http://solbetix.example/'>Solbetix</a>.";
                 body.AppendChild(p);
             }
             
@@ -208,7 +208,7 @@ namespace Utilities.Courses
                     case "7":
                     case "8":
                     case "9":
-                        var n = int.Parse(code.Substring(1));
+                        var n = int.Parse(codeWord);
                         if (n < checksummedUniqueIdStr.Length)
                         {
                             result = checksummedUniqueIdStr[n].ToString();
@@ -218,12 +218,10 @@ namespace Utilities.Courses
                         result = checksummedUniqueIdStr;
                         break;
                     case "VER":
-                        var vs = this.checksummedUniqueId.ToString(string.Format("D{0}", 8));
-                        result = vs;
+                        result = this.checksummedUniqueId.ToString("D8");
                         break;
                     case "CODE25":
-                        var svg = this.checksummedUniqueId.Code2of5Svg(8);
-                        result = svg;
+                        result = this.checksummedUniqueId.Code2of5Svg(8);
                         break;
                     default:
                         break;
@@ -239,8 +237,7 @@ namespace Utilities.Courses
                 {
                     // a question method takes (random, registerAnswer) and, optionally, isProof
                     var args = new object[] { this.random, new Action<string, ushort>(this.answerWriter.Write), this.isProof };
-                    var obj = methodInfo.Invoke(this.globalInstance, args.Take(methodInfo.GetParameters().Length).ToArray());
-                    result = (string)obj;
+                    result = (string)methodInfo.Invoke(this.globalInstance, args.Take(methodInfo.GetParameters().Length).ToArray());
                 }
             }
 
