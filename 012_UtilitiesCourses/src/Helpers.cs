@@ -88,14 +88,14 @@ namespace Utilities.Courses
             // Create question
             QuestionBase question = null;
 
-            var aQx = Assembly.LoadFrom(targetAssembly);
-            var types = aQx.GetTypes();
+            var assembly = Assembly.LoadFrom(targetAssembly);
+            var types = assembly.GetTypes();
 
             foreach (Type type in types)
             {
                 if (typeof(IQHelper).IsAssignableFrom(type))
                 {
-                    var x = Activator.CreateInstance(type);
+                    Activator.CreateInstance(type);
                     var methods = type.GetMethods();
 
                     foreach (var m in methods)

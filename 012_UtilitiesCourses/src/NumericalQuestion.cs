@@ -26,7 +26,7 @@ namespace Utilities.Courses
 
         public override string ExpectedAnswer()
         {
-            // We don't need to know the exact answer since any input from AnsGreaterThanEq & AnsLessThanEq is accepted
+            // We don't need to know the exact answer since any input from AnsGTE to AnsLTE is accepted
             double g;
             double l;
 

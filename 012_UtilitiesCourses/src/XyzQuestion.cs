@@ -45,61 +45,61 @@ namespace Utilities.Courses
         {
             x = y = z = "";
 
-            var hs11 = new HashSet<int>();
-            while (hs11.Count < 2)
+            var correctSet = new HashSet<int>();
+            while (correctSet.Count < 2)
             {
                 int i = random.Next(0, corrects.Count);
-                hs11.Add(i);
+                correctSet.Add(i);
             }
-            int[] combo11 = new int[2];
-            hs11.CopyTo(combo11);
+            int[] correctPair = new int[2];
+            correctSet.CopyTo(correctPair);
 
-            int clone11 = random.Next(0, corrects.Count);
+            int correctSingle = random.Next(0, corrects.Count);
 
-            var hs12 = new HashSet<int>();
-            while (hs12.Count < 2)
+            var incorrectSet = new HashSet<int>();
+            while (incorrectSet.Count < 2)
             {
                 int i = random.Next(0, incorrects.Count);
-                hs12.Add(i);
+                incorrectSet.Add(i);
             }
-            int[] combo12 = new int[2];
-            hs12.CopyTo(combo12);
+            int[] incorrectPair = new int[2];
+            incorrectSet.CopyTo(incorrectPair);
 
-            int clone12 = random.Next(0, incorrects.Count);
+            int incorrectSingle = random.Next(0, incorrects.Count);
 
             XyzAnswerPossibilities style = thisStyle[this.thisAnswer];
 
             switch (style)
             {
                 case XyzAnswerPossibilities.OnlyX:
-                    x = corrects[clone11];
-                    y = incorrects[combo12[0]];
-                    z = incorrects[combo12[1]];
+                    x = corrects[correctSingle];
+                    y = incorrects[incorrectPair[0]];
+                    z = incorrects[incorrectPair[1]];
                     break;
                 case XyzAnswerPossibilities.OnlyY:
-                    y = corrects[clone11];
-                    x = incorrects[combo12[0]];
-                    z = incorrects[combo12[1]];
+                    y = corrects[correctSingle];
+                    x = incorrects[incorrectPair[0]];
+                    z = incorrects[incorrectPair[1]];
                     break;
                 case XyzAnswerPossibilities.OnlyZ:
-                    z = corrects[clone11];
-                    x = incorrects[combo12[0]];
-                    y = incorrects[combo12[1]];
+                    z = corrects[correctSingle];
+                    x = incorrects[incorrectPair[0]];
+                    y = incorrects[incorrectPair[1]];
                     break;
                 case XyzAnswerPossibilities.XandYonly:
-                    x = corrects[combo11[0]];
-                    y = corrects[combo11[1]];
-                    z = incorrects[clone12];
+                    x = corrects[correctPair[0]];
+                    y = corrects[correctPair[1]];
+                    z = incorrects[incorrectSingle];
                     break;
                 case XyzAnswerPossibilities.XandZonly:
-                    x = corrects[combo11[0]];
-                    z = corrects[combo11[1]];
-                    y = incorrects[clone12];
+                    x = corrects[correctPair[0]];
+                    z = corrects[correctPair[1]];
+                    y = incorrects[incorrectSingle];
                     break;
                 case XyzAnswerPossibilities.YandZonly:
-                    y = corrects[combo11[0]];
-                    z = corrects[combo11[1]];
-                    x = incorrects[clone12];
+                    y = corrects[correctPair[0]];
+                    z = corrects[correctPair[1]];
+                    x = incorrects[incorrectSingle];
                     break;
                 case XyzAnswerPossibilities.AllOfXYZ:
                     x = corrects[0];
@@ -124,9 +124,9 @@ namespace Utilities.Courses
                     }
                     else
                     {
-                        x = corrects[clone11];
-                        y = incorrects[combo12[0]];
-                        z = incorrects[combo12[1]];
+                        x = corrects[correctSingle];
+                        y = incorrects[incorrectPair[0]];
+                        z = incorrects[incorrectPair[1]];
                     }
 
                     Helpers.Shuffle(ref x, ref y, ref z, random);
@@ -137,9 +137,9 @@ namespace Utilities.Courses
 
                     if (a)
                     {
-                        x = corrects[combo11[0]];
-                        y = corrects[combo11[1]];
-                        z = incorrects[clone12];
+                        x = corrects[correctPair[0]];
+                        y = corrects[correctPair[1]];
+                        z = incorrects[incorrectSingle];
                     }
                     else
                     {
