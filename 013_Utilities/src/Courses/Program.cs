@@ -253,10 +253,10 @@ namespace Utilities.Courses
             int.TryParse(options[OPT_SEED], out seed);
 
             // Load the DLL file into the AppDomain.
-            Assembly DLL = Assembly.LoadFrom(targetAssembly);
+            Assembly assembly = Assembly.LoadFrom(targetAssembly);
 
             //Enumerate all the types in the DLL.
-            Type[] types = DLL.GetTypes();
+            Type[] types = assembly.GetTypes();
 
             //Loop through the types to find a type that implements the IQHelper interface. 
             foreach (Type currentType in types)
@@ -272,9 +272,9 @@ namespace Utilities.Courses
                         Type qBase = typeof(QuestionBase);
                         if (qInfo.ReturnType == qBase)
                         {
-                            object[] questParms = new object[] { new Random(seed), (bool)false };
-                            object answer = qInfo.Invoke(null, questParms);
-                            if (answer is QuestionBase qb)
+                            object[] questParms = new object[] { new Random(seed), false };
+                            object question = qInfo.Invoke(null, questParms);
+                            if (question is QuestionBase qb)
                             {
                                 rval = Question2QuestionDefinition(qb);
                                 break;
@@ -621,7 +621,7 @@ namespace Utilities.Courses
                 string tabbedStem = qDefn.Stem.Replace("\"", "\"\"");
                 if (!string.IsNullOrEmpty(tabSpaces))
                 {
-                    tabbedStem = tabbedStem.Replace("\t", GetTabSpaces());
+                    tabbedStem = tabbedStem.Replace("\t", tabSpaces);
                 }
                 sb.AppendLine(string.Format("q.Stem = @\"{0}\";", tabbedStem));
             }
@@ -648,7 +648,7 @@ namespace Utilities.Courses
                 string tabbedAnswer = qDefn.TrueAnswers[i].Replace("\"", "\"\"");
                 if (!string.IsNullOrEmpty(tabSpaces))
                 {
-                    tabbedAnswer = tabbedAnswer.Replace("\t", GetTabSpaces());
+                    tabbedAnswer = tabbedAnswer.Replace("\t", tabSpaces);
                 }
                 sb.Append(tabbedAnswer);
                 sb.Append("\"");
@@ -667,7 +667,7 @@ namespace Utilities.Courses
                 string tabbedAnswer = qDefn.FalseAnswers[i].Replace("\"", "\"\"");
                 if (!string.IsNullOrEmpty(tabSpaces))
                 {
-                    tabbedAnswer = tabbedAnswer.Replace("\t", GetTabSpaces());
+                    tabbedAnswer = tabbedAnswer.Replace("\t", tabSpaces);
                 }
                 sb.Append(tabbedAnswer);
                 sb.Append("\"");
