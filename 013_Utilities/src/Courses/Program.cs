@@ -470,21 +470,7 @@ namespace Utilities.Courses
                         for (int i = 0; i < qDefn.TrueAnswers.Length; i++)
                         {
                             xmlw.WriteStartElement("li");
-                            if (qDefn.ansInConstWidthFont)
-                            {
-                                xmlw.WriteStartElement("code");
-                            }
-                            else if (qDefn.ansInPreTag)
-                            {
-                                xmlw.WriteStartElement("pre");
-                            }
-
-                            xmlw.WriteRaw(qDefn.TrueAnswers[i]);
-
-                            if (qDefn.ansInPreTag || qDefn.ansInConstWidthFont)
-                            {
-                                xmlw.WriteEndElement(); // pre or code
-                            }
+                            WriteAnswer(xmlw, qDefn, qDefn.TrueAnswers[i]);
                             xmlw.WriteEndElement();  // li
                         }
                         xmlw.WriteEndElement();  // ol
